@@ -1,0 +1,257 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+
+
+namespace CameraShow
+{
+    public class CamTest
+    {
+        private String name;
+        public String Name
+        {
+            get { return name; }
+            set { name = value; }
+        }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+
+    public class CamTab
+    {
+        private String name;
+        public String Name
+        {
+            get { return name; }
+            set { name = value; }
+        }
+
+        private WriteableBitmap camImage;
+        public WriteableBitmap imgCam
+        {
+            get { return camImage; }
+            set { camImage = value; }
+        }
+    }
+
+
+    public partial class StreamWindow : Window
+    {
+        public string MyString { get; set; }
+
+        private ObservableCollection<TabItem> _tabItems;
+        private TabItem _tabAdd;
+
+        private ObservableCollection<wCamera> connCams;
+        private ObservableCollection<wCamera> viewCams;
+
+        private CamFactory cfMain;
+        private CamTest cmContextMenuItem = null;
+
+        public StreamWindow()
+        {
+            InitializeComponent();
+            _tabItems = new ObservableCollection<TabItem>();
+            ViewTabs.DataContext = _tabItems;
+            ViewTabs.SelectedIndex = 0;
+        }
+
+        /// <summary>
+        /// Raised from the camera driver's thread, so the list rebuild is marshalled onto the UI
+        /// thread before touching the bound collections.
+        /// </summary>
+        private void OnCameraListsChanged(object sender, EventArgs args)
+        {
+            listViewCams.Dispatcher.Invoke(new Action(updateConnectedCams));
+        }
+
+        private void updateCams(List<wCamera> cams)
+        {
+            listConnectedCams.ItemsSource = cams;
+        }
+
+        private void updateView(List<wCamera> cams)
+        {
+            listViewCams.ItemsSource = cams;
+        }
+
+        private TabItem AddTabItem()
+        {
+            // this is the header
+            int count = _tabItems.Count;
+            TabItem tab = new TabItem();
+            tab.Header = string.Format("Tab {0}", count);
+            tab.Name = string.Format("tab{0}", count);
+            tab.ContentTemplate = this.ViewTabs.FindResource("TabContentPicture") as DataTemplate;
+
+            int width = 200;
+            int height = 200;
+            WriteableBitmap tempWrBitmap = new WriteableBitmap(
+                width, height, 96, 96, PixelFormats.Bgr32, null);
+
+            uint[] pixels = new uint[width * height];
+
+            int red = 0, blue = 0, green = 0, alpha = 255;
+            for (int y = 0; y < height; ++y)
+            {
+                for (int x = 0; x < width; ++x)
+                {
+                    int index = width * y + x;
+
+                    // Red ramps from 0 at the top to 254 at the bottom row; for height 200, y =
+                    // 100 gives 255*100/200 = 127.
+                    red = (255 * y) / height;
+                    // Green falls from 255 at the left edge to 1 at the right; for width 200, x =
+                    // 199 gives 255*1/200 = 1.
+                    green = (255 * (width - x)) / width;
+                    blue = 0;
+
+                    // Packs the channels as green, red, blue, alpha from the high byte down into
+                    // one 32-bit value per pixel.
+                    pixels[index] = (uint)(
+                        (green << 24) +
+                        (red << 16) +
+                        (blue << 8) +
+                        alpha);
+                }
+            }
+
+            
+            // Stride is width * 4 because each Bgr32 pixel takes four bytes.
+            tempWrBitmap.WritePixels(
+                new Int32Rect(0, 0, width, height),
+                pixels, width * 4, 0);
+
+            CamTab t2 = new CamTab();
+            t2.Name = "haha";
+            t2.imgCam = tempWrBitmap;
+
+
+            // content
+            tab.Content = t2;
+
+            this._tabItems.Add(tab);
+            return tab;
+        }
+
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            Application.Current.Shutdown(0);
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            cfMain = new CamFactory(OnCameraListsChanged);
+            connCams = new ObservableCollection<wCamera>();
+            viewCams = new ObservableCollection<wCamera>();
+
+            listViewCams.ItemsSource = viewCams;
+            listConnectedCams.ItemsSource = connCams;
+        }
+
+        private delegate void UpdateCamList(List<wCamera> cams);
+        private delegate void UpdateViewList(List<wCamera> cams);
+
+        /// <summary>
+        /// Rebuilds both bound lists from the factory's lists; clearing first keeps a camera from
+        /// showing twice after it moves between lists.
+        /// </summary>
+        private void updateConnectedCams()
+        {
+            connCams.Clear();
+            viewCams.Clear();
+
+            List<wCamera> tVCams = cfMain.getViewedList();
+            foreach (wCamera strCam in tVCams)
+            {
+                wCamera temp1 = strCam;
+                viewCams.Add(temp1);
+            }
+
+            tVCams = cfMain.getConnectedList();
+            foreach (wCamera strCam in tVCams)
+            {
+                wCamera temp1 = strCam;
+                connCams.Add(temp1);
+            }
+        }
+
+        private void contextMenuBtnClick(object sender, RoutedEventArgs e)
+        {
+            (sender as Button).ContextMenu.IsEnabled = true;
+            (sender as Button).ContextMenu.PlacementTarget = (sender as Button);
+            (sender as Button).ContextMenu.Placement = System.Windows.Controls.Primitives.PlacementMode.Right;
+            (sender as Button).ContextMenu.IsOpen = true;
+
+            // Stays null unless the button's data item is a CamTest, so the Info item shows
+            // nothing for camera rows.
+            cmContextMenuItem = (sender as Button).DataContext as CamTest;
+
+        }
+
+        private void contextMenuClickItem(object sender, RoutedEventArgs e)
+        {
+            if (cmContextMenuItem != null)
+            {
+                MessageBox.Show(cmContextMenuItem.Name + " ");
+            }
+        }
+
+        private void Window_closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            cfMain.endDriver();
+        }
+
+        /// <summary>
+        /// Connecting moves the camera into the viewed list and starts streaming; the new tab shows
+        /// the camera itself, so its imgCam binding follows live frames.
+        /// </summary>
+        private void ConCamsAdd(object sender, RoutedEventArgs e)
+        {
+            wCamera sender1 = (sender as Button).DataContext as wCamera;
+            cfMain.connect(ref sender1);
+
+            TabItem itemTab = new TabItem();
+            itemTab.Header = sender1.Id;
+            itemTab.Name = "tab";
+            itemTab.ContentTemplate = this.ViewTabs.FindResource("TabContentPicture") as DataTemplate;
+            itemTab.Content = sender1;
+
+            this._tabItems.Add(itemTab);
+            ViewTabs.DataContext = _tabItems;
+
+            // Selects the newly added tab, which is always last.
+            this.ViewTabs.SelectedIndex = _tabItems.Count - 1;
+        }
+
+        private void viewListDisconnect(object sender, RoutedEventArgs e)
+        {
+            wCamera temp = (sender as Button).DataContext as wCamera;
+            // Relies on tabs and viewed cameras being in the same order, so the camera's index in
+            // viewCams is its tab index.
+            int idkConnectedCam = viewCams.IndexOf(temp);
+            // Clears the tab's DataContext before removal so its image binding detaches from the
+            // camera.
+            _tabItems.ElementAt<TabItem>(idkConnectedCam).DataContext = null;
+            _tabItems.RemoveAt(idkConnectedCam);
+            cfMain.disconnect(ref temp);
+        }
+
+        private void Testing(object sender, RoutedEventArgs e)
+        {
+            AddTabItem();
+        }
+
+    }
+
+}
