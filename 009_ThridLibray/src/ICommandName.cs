@@ -1,0 +1,13 @@
+namespace ThridLibray
+{
+    /// <summary>
+    /// The name of a command parameter.
+    /// </summary>
+    public interface ICommandName
+    {
+        /// <summary>
+        /// The name the instance is assigned.
+        /// </summary>
+        string Name { get; }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace Net48Examples
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            switch (args.Length > 0 ? args[0] : "")
+            {
+                case "thridlibray": ThridLibrayExample.Run(); return 0;
+                default:
+                    Console.Error.WriteLine("usage: Net48Examples thridlibray");
+                    return 2;
+            }
+        }
+    }
+}
