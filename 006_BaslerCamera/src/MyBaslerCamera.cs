@@ -34,23 +34,23 @@ namespace BaslerCamera
             // and GainRaw takes an integer.
             if (this.m_Camera.Parameters.Contains(PLCamera.GainAbs))
             {
-                m_Camera.Parameters[PLCamera.GainAbs].SetValue((double)CameraInfo.Gain);
+                m_Camera.Parameters[PLCamera.GainAbs].SetValue((double)cameraInfo.Gain);
             }
             else if (this.m_Camera.Parameters.Contains(PLCamera.Gain))
             {
-                m_Camera.Parameters[PLCamera.Gain].SetValue((double)CameraInfo.Gain);
+                m_Camera.Parameters[PLCamera.Gain].SetValue((double)cameraInfo.Gain);
             }
             else if (this.m_Camera.Parameters.Contains(PLCamera.GainRaw))
             {
-                m_Camera.Parameters[PLCamera.GainRaw].SetValue((long)CameraInfo.Gain);
+                m_Camera.Parameters[PLCamera.GainRaw].SetValue((long)cameraInfo.Gain);
             }
             if (this.m_Camera.Parameters.Contains(PLCamera.ExposureTimeAbs))
             {
-                m_Camera.Parameters[PLCamera.ExposureTimeAbs].SetValue((double)CameraInfo.ExposeTime);
+                m_Camera.Parameters[PLCamera.ExposureTimeAbs].SetValue((double)cameraInfo.ExposeTime);
             }
             else
             {
-                m_Camera.Parameters[PLCamera.ExposureTime].SetValue((double)CameraInfo.ExposeTime);
+                m_Camera.Parameters[PLCamera.ExposureTime].SetValue((double)cameraInfo.ExposeTime);
             }
         }
         protected override bool StartConnect()
