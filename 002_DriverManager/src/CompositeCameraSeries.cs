@@ -439,9 +439,7 @@ namespace DriverManager
                 _window.uninstallBtn.IsEnabled = buttonsStatus;
                 _window.upgradeBtn.IsEnabled = buttonsStatus;
 
-                // installBtn is never hidden in this method, so it stays visible alongside
-                // whichever button a later branch reveals.
-                _window.installBtn.Visibility = Visibility.Visible;
+                _window.installBtn.Visibility = Visibility.Hidden;
                 _window.uninstallBtn.Visibility = Visibility.Hidden;
                 _window.upgradeBtn.Visibility = Visibility.Hidden;
 
