@@ -9,8 +9,9 @@ namespace Net10Examples
             switch (args.Length > 0 ? args[0] : "")
             {
                 case "tool": ToolExample.Run(); return 0;
+                case "bgsetup" when args.Length >= 3: BGSetupExample.Run(args[1], args[2], args.Length > 3 && args[3] == "write"); return 0;
                 default:
-                    Console.Error.WriteLine("usage: Net10Examples tool");
+                    Console.Error.WriteLine("usage: Net10Examples tool | bgsetup EDITION FILE [write]");
                     return 2;
             }
         }

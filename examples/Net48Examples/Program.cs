@@ -9,8 +9,10 @@ namespace Net48Examples
             switch (args.Length > 0 ? args[0] : "")
             {
                 case "thridlibray": ThridLibrayExample.Run(); return 0;
+                case "basler": BaslerExample.Run(); return 0;
+                case "automation": AutomationExample.Run(); return 0;
                 default:
-                    Console.Error.WriteLine("usage: Net48Examples thridlibray");
+                    Console.Error.WriteLine("usage: Net48Examples thridlibray|basler|automation");
                     return 2;
             }
         }
