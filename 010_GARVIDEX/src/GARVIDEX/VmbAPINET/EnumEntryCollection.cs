@@ -162,4 +162,34 @@ namespace GARVIDEX.VmbAPINET
             }                
         }
     }
+
+    /// <summary>
+    /// Collection of the entries of an enumeration feature.
+    /// </summary>
+    public class EnumEntryCollection
+    {
+        private List<EnumEntry> m_oEntries = new List<EnumEntry>();
+
+        /// <summary>
+        /// The number of entries in the collection.
+        /// </summary>
+        public int Count
+        {
+            get
+            {
+                return ( m_oEntries.Count );
+            }
+        }
+
+        /// <summary>
+        /// The entry at the given position.
+        /// </summary>
+        public EnumEntry this[int index]
+        {
+            get
+            {
+                return ( m_oEntries[index] );
+            }
+        }
+    }
 }
