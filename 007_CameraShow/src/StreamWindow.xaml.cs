@@ -56,7 +56,7 @@ namespace CameraShow
         private ObservableCollection<wCamera> viewCams;
 
         private CamFactory cfMain;
-        private CamTest cmContextMenuItem = null;
+        private wCamera cmContextMenuItem = null;
 
         public StreamWindow()
         {
@@ -193,9 +193,8 @@ namespace CameraShow
             (sender as Button).ContextMenu.Placement = System.Windows.Controls.Primitives.PlacementMode.Right;
             (sender as Button).ContextMenu.IsOpen = true;
 
-            // Stays null unless the button's data item is a CamTest, so the Info item shows
-            // nothing for camera rows.
-            cmContextMenuItem = (sender as Button).DataContext as CamTest;
+            // The button's data item is the viewed camera whose name the Info item shows.
+            cmContextMenuItem = (sender as Button).DataContext as wCamera;
 
         }
 
