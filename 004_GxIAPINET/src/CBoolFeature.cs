@@ -6,6 +6,22 @@ using GxIAPINET.Emums;
 
 internal unsafe class CBoolFeature : IBoolFeature, IDisposable
 {
+    public CBoolFeature(GenApi_3_0.IBoolean* pBoolFeature, CGXFeatureControl objCGXFeatureControl)
+    {
+        m_pBoolFeature = pBoolFeature;
+        m_objCGXFeatureControl = objCGXFeatureControl;
+    }
+
+    public override bool GetValue()
+    {
+        return m_pBoolFeature->GetValue();
+    }
+
+    public override void SetValue(bool bValue)
+    {
+        CGXFactory.CheckStatus(m_pBoolFeature->SetValue(bValue));
+    }
+
     #region public
     /// <summary>
     /// 释放资源

@@ -8,6 +8,12 @@ internal class CCLRDeviceOfflineHandle : GxIAPINET.GX_DEVICE_OFFLINE_CALLBACK_HA
 	private object m_obj;
 	private GxIAPINET.DeviceOfflineDelegate m_delDeviceNotify;
 
+	public CCLRDeviceOfflineHandle(object obj, GxIAPINET.DeviceOfflineDelegate delDeviceNotify)
+	{
+		m_obj = obj;
+		m_delDeviceNotify = delDeviceNotify;
+	}
+
 	public object GetObject()
 	{
 		return m_obj;
@@ -37,6 +43,40 @@ internal class CCLRDeviceOfflineEvent : IDisposable
 	private object m_objCallbackLock;
 	private List<GxIAPINET.GX_DEVICE_OFFLINE_CALLBACK_HANDLE> m_listDeviceOfflineHandle;
 	private unsafe void* m_hRemoteDevice;
+
+	public unsafe CCLRDeviceOfflineEvent(void* hRemoteDevice)
+	{
+		m_objCallbackLock = new object();
+		m_listDeviceOfflineHandle = new List<GxIAPINET.GX_DEVICE_OFFLINE_CALLBACK_HANDLE>();
+		m_hRemoteDevice = hRemoteDevice;
+		m_pobjCNativeDeviceOfflineEvent = CNativeDeviceOfflineEvent.Create();
+	}
+
+	/// <summary>
+	/// The first registration starts the thread that waits for the device to go offline.
+	/// </summary>
+	public GxIAPINET.GX_DEVICE_OFFLINE_CALLBACK_HANDLE RegisterDeviceOfflineCallback(object objUserParam, GxIAPINET.DeviceOfflineDelegate delDeviceNotify)
+	{
+		CCLRDeviceOfflineHandle objHandle = new CCLRDeviceOfflineHandle(objUserParam, delDeviceNotify);
+		lock (m_objCallbackLock)
+		{
+			m_listDeviceOfflineHandle.Add(objHandle);
+		}
+		Start();
+		return objHandle;
+	}
+
+	public void UnregisterDeviceOfflineCallback(GxIAPINET.GX_DEVICE_OFFLINE_CALLBACK_HANDLE hCallback)
+	{
+		lock (m_objCallbackLock)
+		{
+			if (!m_listDeviceOfflineHandle.Remove(hCallback))
+			{
+				throw new GxIAPINET.CGalaxyException((int)GX_STATUS.INVALID_PARAMETER, "The offline callback is not registered");
+			}
+		}
+		((IDisposable)hCallback).Dispose();
+	}
 
 	protected virtual void Dispose(bool _M_MANAGED)
 	{

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using System.Text;
 
 namespace msclr
 {
@@ -36,6 +37,26 @@ namespace msclr.interop
 		internal readonly LinkedList<object> _clean_up_list = new LinkedList<object>();
 
 		/// <summary>
+		/// A native ANSI copy of the string that lives until the context is disposed.
+		/// </summary>
+		public unsafe sbyte* marshal_as(string _from_object)
+		{
+			sbyte* _to_object;
+			_clean_up_list.AddLast(new NativeBufferHandle(&_to_object, _from_object));
+			return _to_object;
+		}
+
+		/// <summary>
+		/// A native wide copy of the string that lives until the context is disposed.
+		/// </summary>
+		public unsafe char* marshal_as_wide(string _from_object)
+		{
+			char* _to_object;
+			_clean_up_list.AddLast(new HGlobalUnicodeString(&_to_object, _from_object));
+			return _to_object;
+		}
+
+		/// <summary>
 		/// Disposes each entry that implements IDisposable and skips the others.
 		/// </summary>
 		private void DisposeCleanUpList()
@@ -69,6 +90,15 @@ namespace msclr.interop
 	internal class NativeBufferHandle : context_node_base, IDisposable
 	{
 		private unsafe sbyte* _ptr;
+
+		public unsafe NativeBufferHandle(sbyte** _to_object, string _from_object)
+		{
+			byte[] _bytes = Encoding.Default.GetBytes(_from_object ?? "");
+			_ptr = (sbyte*)Module1.NewNativeArray(_bytes.Length + 1);
+			Marshal.Copy(_bytes, 0, (IntPtr)_ptr, _bytes.Length);
+			_ptr[_bytes.Length] = 0;
+			*_to_object = _ptr;
+		}
 
 		private unsafe void FreeBuffer()
 		{
