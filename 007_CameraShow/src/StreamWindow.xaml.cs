@@ -236,9 +236,8 @@ namespace CameraShow
         private void viewListDisconnect(object sender, RoutedEventArgs e)
         {
             wCamera temp = (sender as Button).DataContext as wCamera;
-            // Relies on tabs and viewed cameras being in the same order, so the camera's index in
-            // viewCams is its tab index.
-            int idkConnectedCam = viewCams.IndexOf(temp);
+            // The camera's tab is the one whose content is the camera, wherever Test tabs stand.
+            int idkConnectedCam = _tabItems.IndexOf(_tabItems.First(t => t.Content == temp));
             // Clears the tab's DataContext before removal so its image binding detaches from the
             // camera.
             _tabItems.ElementAt<TabItem>(idkConnectedCam).DataContext = null;
