@@ -5,7 +5,7 @@ namespace Tool
 {
     public class Log
     {
-        static string path = "";
+        string path = "";
         public Log(string path1)
         {
             path = path1;

@@ -34,7 +34,7 @@ namespace Tool
                 }
                 else
                 {
-                    msg = ex.ToString().Split(new string[] { "line" }, StringSplitOptions.RemoveEmptyEntries)[1];
+                    msg = ex.ToString().Split(new string[] { "line" }, StringSplitOptions.RemoveEmptyEntries).ElementAtOrDefault(1);
                 }
                 string s = "----------     " + DateTime.Now.ToString() + "     ----------" + Environment.NewLine +
                         "出错文件：" + tmpSF.GetFileName() + Environment.NewLine +

@@ -46,6 +46,13 @@ namespace Net10Tests
             string[] lines = File.ReadAllLines(path);
             Assert.Equal(2, lines.Length);
             Assert.Matches(@"^\d{4}/\d{2}/\d{2} \d{2}:\d{2}:\d{2}    second$", lines[1]);
+
+            // a second log keeps to its own file
+            var other = new Log(Path.Combine(_dir, "other.log"));
+            log.AppandText("third");
+            other.AppandText("elsewhere");
+            Assert.EndsWith("third", File.ReadAllLines(path)[2]);
+            Assert.Single(File.ReadAllLines(Path.Combine(_dir, "other.log")));
         }
 
         [Fact]
@@ -71,6 +78,11 @@ namespace Net10Tests
             Assert.Contains("出错函数：" + nameof(SaveErrorWritesMethodLineAndMessage), text);
             Assert.Contains("出错行号： " + line, text);
             Assert.Contains("出错信息：disk full", text);
+
+            // an exception never thrown has no stack trace and no line in its text, and is logged too
+            Method.SaveError(new StackTrace(true), null, new InvalidOperationException("never thrown"));
+            text = File.ReadAllText("C:\\ErrorLog\\" + DateTime.Now.ToShortDateString().Replace("/", "-") + ".txt");
+            Assert.Contains("出错信息：never thrown", text);
         }
 
         [Fact]
