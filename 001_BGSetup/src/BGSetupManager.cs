@@ -169,13 +169,13 @@ namespace BG.Setup
 
             // If we successfully read the file then update the state of the
             // system with the values
-            if (returnValue == PersisterStatus.Success)
+            if (returnValue == PersisterStatus.Success && _status != FileManagerStatus.WRONGAPP)
             {
-                // SetState comes before UpdateState and SetupType is marked User even when the
-                // factory defaults were loaded.
+                // SetState comes before UpdateState; SetupType is marked Factory when the factory
+                // defaults were loaded, else User.
                 _mainApplication.SetState(settings);
                 _mainApplication.UpdateState(settings);
-                ((IMVCManager)_mainApplication).SetupType = SetupType.User;
+                ((IMVCManager)_mainApplication).SetupType = _loadingDefault ? SetupType.Factory : SetupType.User;
                 _status = FileManagerStatus.NORMAL;
             }
 
@@ -187,7 +187,7 @@ namespace BG.Setup
                 _sss.UpdateState(new PersistentStateDictionary());
             }
 
-            if (!_loadingDefault)
+            if (!_loadingDefault && _status != FileManagerStatus.WRONGAPP)
             {
                 // Only a file that loaded successfully is added to the recent list; failed files
                 // were removed from it earlier.

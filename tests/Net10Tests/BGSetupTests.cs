@@ -138,7 +138,10 @@ namespace Net10Tests
             manager.Load(fileName, false);
 
             Assert.Equal(new[] { FileManagerStatus.WRONGAPP }, _application.LoadErrors);
-            Assert.False(_application.State.ContainsKey("Exposure"));
+            // nothing is applied, the status stays and the file is not listed as recent
+            Assert.Null(_application.State);
+            Assert.Equal(FileManagerStatus.WRONGAPP, manager.Status);
+            Assert.DoesNotContain(fileName, manager.RecentFiles);
         }
 
         [Theory]
