@@ -90,6 +90,9 @@ namespace BaslerCamera
             m_Camera?.StreamGrabber.Stop();
             m_Camera?.Close();
             m_Camera?.Dispose();
+            // The last frame's pixel copy is released once no more frames can arrive.
+            Marshal.FreeHGlobal(m_UnmanagedPointer);
+            m_UnmanagedPointer = IntPtr.Zero;
             return true;
         }
 
@@ -110,10 +113,11 @@ namespace BaslerCamera
         private void OnImageGrabbed(Object sender, ImageGrabbedEventArgs e)
         {
             
-            // The buffer from the previous frame is released only here, when the next frame
-            // arrives, so a frame's pixel copy stays alive until then; FreeHGlobal on IntPtr.Zero
-            // does nothing on the first frame.
+            // The buffer from the previous frame is released here, when the next frame arrives
+            // (or at stop), so a frame's pixel copy stays alive until then; FreeHGlobal on
+            // IntPtr.Zero does nothing on the first frame or after an invalid one.
             Marshal.FreeHGlobal(m_UnmanagedPointer);
+            m_UnmanagedPointer = IntPtr.Zero;
             try
             {
                 IGrabResult grab_result = e.GrabResult;
