@@ -230,6 +230,18 @@ namespace GARVIDEX
                 }
             }
             /// <summary>
+            /// Undoes a start that failed after capture began: ends the capture, flushes the queue
+            /// and revokes the frames. Their results are not checked, so the error of the start is
+            /// the one passed on.
+            /// </summary>
+            private void ReleaseCapture()
+            {
+                NativeMethods.CameraEndCapture(m_tInternalCppClass.GetNative());
+                NativeMethods.CameraFlushQueue(m_tInternalCppClass.GetNative());
+                NativeMethods.CameraRevokeAllFrames(m_tInternalCppClass.GetNative());
+            }
+
+            /// <summary>
             /// timeout is passed to WaitForSingleObject in milliseconds. A negative value cast to
             /// uint becomes a huge wait, and -1 becomes INFINITE.
             /// </summary>
@@ -251,15 +263,23 @@ namespace GARVIDEX
                 // Capture Start
 
                 int nError;
-                nError = (int)NativeMethods.CameraStartCapture(m_tInternalCppClass.GetNative());
-                if (0 != nError)
+                try
                 {
-                    throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.StartCapture failed.");
+                    nError = (int)NativeMethods.CameraStartCapture(m_tInternalCppClass.GetNative());
+                    if (0 != nError)
+                    {
+                        throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.StartCapture failed.");
+                    }
+                    // Queue Frame
+                    QueueFrameInternal(frame);
+                    // AcquisitionStart
+                    acquisitionStart.RunCommand();
                 }
-                // Queue Frame
-                QueueFrameInternal(frame);
-                // AcquisitionStart
-                acquisitionStart.RunCommand();
+                catch
+                {
+                    ReleaseCapture();
+                    throw;
+                }
                 // The wait result is acted on only after stop, end, flush and revoke. The frame is
                 // therefore revoked even when the wait timed out.
                 uint retVal = NativeMethods.WaitForSingleObject(m_hFrameReceivedEvent, (uint)timeout);
@@ -334,23 +354,31 @@ namespace GARVIDEX
                         }
                     }
                     // Capture Start
-                    StartCapture();
-                    for (int i = 0; i < frameAnnouncedCount; i++)
+                    try
                     {
-                        try
+                        StartCapture();
+                        for (int i = 0; i < frameAnnouncedCount; i++)
                         {
-                            // Queue Frame
-                            // All frames may not be queued
-                            QueueFrameInternal(frames[i]);
-                            ++frameQueuedCount;
+                            try
+                            {
+                                // Queue Frame
+                                // All frames may not be queued
+                                QueueFrameInternal(frames[i]);
+                                ++frameQueuedCount;
+                            }
+                            catch (GARVIDEX.VmbAPINET.VimbaException)
+                            {
+                                // Track the number of successfully queued frames
+                            }
                         }
-                        catch (GARVIDEX.VmbAPINET.VimbaException)
-                        {
-                            // Track the number of successfully queued frames
-                        }
+                        // AcquisitionStart
+                        acquisitionStart.RunCommand();
                     }
-                    // AcquisitionStart
-                    acquisitionStart.RunCommand();
+                    catch
+                    {
+                        ReleaseCapture();
+                        throw;
+                    }
 
                     //Wait for number of queued frames
                     //Wait while either (1) the frame is acquired properly or (2) the timeout occurs
@@ -428,18 +456,27 @@ namespace GARVIDEX
                         AnnounceFrame(frames[i]);
                     }
                     // Capture Start
-                    int nError = (int)NativeMethods.CameraStartCapture(m_tInternalCppClass.GetNative());
-                    if (0 != nError)
+                    int nError;
+                    try
                     {
-                        throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.StartCapture failed.");
+                        nError = (int)NativeMethods.CameraStartCapture(m_tInternalCppClass.GetNative());
+                        if (0 != nError)
+                        {
+                            throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.StartCapture failed.");
+                        }
+                        for(int i = 0; i < frames.Length; ++i)
+                        {
+                            // Queue Frame
+                            QueueFrameInternal(frames[i]);
+                        }
+                        // AcquisitionStart
+                        acquisitionStart.RunCommand();
                     }
-                    for(int i = 0; i < frames.Length; ++i)
+                    catch
                     {
-                        // Queue Frame
-                        QueueFrameInternal(frames[i]);
+                        ReleaseCapture();
+                        throw;
                     }
-                    // AcquisitionStart
-                    acquisitionStart.RunCommand();
 
                     //Wait for number of queued frames
                     //Wait while either (1) the frame is acquired properly or (2) the timeout occurs
@@ -525,16 +562,26 @@ namespace GARVIDEX
                             AnnounceFrame(m_oFrames[i]);
                         }
                         //capture Start
-                        int nError = (int)NativeMethods.CameraStartCapture(m_tInternalCppClass.GetNative());
-                        if (0 != nError)
+                        try
                         {
-                            throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.StartCapture failed.");
+                            int nError = (int)NativeMethods.CameraStartCapture(m_tInternalCppClass.GetNative());
+                            if (0 != nError)
+                            {
+                                throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.StartCapture failed.");
+                            }
+                            for (int i = 0; i < frameCount; i++)
+                            {
+                                QueueFrame(m_oFrames[i]);
+                            }
+                            acquisitionStart.RunCommand();
                         }
-                        for (int i = 0; i < frameCount; i++)
+                        catch
                         {
-                            QueueFrame(m_oFrames[i]);
+                            // Clearing m_oFrames lets a later start run again.
+                            m_oFrames = null;
+                            ReleaseCapture();
+                            throw;
                         }
-                        acquisitionStart.RunCommand();
                     }
                     else
                     {

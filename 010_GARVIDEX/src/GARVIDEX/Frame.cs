@@ -85,6 +85,9 @@ namespace GARVIDEX
                     case System.Drawing.Imaging.PixelFormat.Format16bppGrayScale:
                         return (16);
 
+                    case System.Drawing.Imaging.PixelFormat.Format48bppRgb:
+                        return (48);
+
                     case System.Drawing.Imaging.PixelFormat.Format32bppRgb:
                         return (32);
 
