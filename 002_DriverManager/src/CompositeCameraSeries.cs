@@ -224,7 +224,7 @@ namespace DriverManager
         /// <inheritdoc/>
         /// <remarks>
         /// Iterates over each child CameraSeries and performs an asynchronous install, iff the child camera
-        /// series has a driver to install and is not currently installed.
+        /// series has a driver to install, is not currently installed and its installer runs on this system.
         /// </remarks>
         public override void InstallAsync()
         {
@@ -234,7 +234,7 @@ namespace DriverManager
             {
                 foreach (CameraSeries cs in TargetCameraSeries)
                 {
-                    if (cs.Version != null && cs.InstalledDriverState == DriverState.NotInstalled)
+                    if (cs.Version != null && cs.InstalledDriverState == DriverState.NotInstalled && ValidBitness(cs.SupportedPlatformBitness))
                     {
                         _app.Installation.ExecuteSelectedInstallation(cs, true);
                         // Select runs after every child, not once at the end.
