@@ -77,11 +77,15 @@ namespace CameraShow
         {
             CameraCollection cameras = sys.Cameras;
 
-            foreach (Camera camera in cameras)
+            // The driver's thread and the UI thread both change the lists, one at a time.
+            lock (connCams)
             {
-                if ((!viewedCams.Contains(new wCamera(camera))) && (!connCams.Contains(new wCamera(camera))))
+                foreach (Camera camera in cameras)
                 {
-                    connCams.Add(new wCamera(camera));
+                    if ((!viewedCams.Contains(new wCamera(camera))) && (!connCams.Contains(new wCamera(camera))))
+                    {
+                        connCams.Add(new wCamera(camera));
+                    }
                 }
             }
         }
@@ -102,10 +106,13 @@ namespace CameraShow
         /// </summary>
         public void connect(ref wCamera toBeConn)
         {
-            if (connCams.Contains(toBeConn))
+            lock (connCams)
             {
-                connCams.Remove(toBeConn);
-                viewedCams.Add(toBeConn);
+                if (connCams.Contains(toBeConn))
+                {
+                    connCams.Remove(toBeConn);
+                    viewedCams.Add(toBeConn);
+                }
             }
 
             if (null != m_CameraListChangedHandler)
@@ -126,8 +133,11 @@ namespace CameraShow
             if (viewedCams.Contains(toBeDiss))
             {
                 toBeDiss.disconect();
-                viewedCams.Remove(toBeDiss);
-                connCams.Add(toBeDiss);
+                lock (connCams)
+                {
+                    viewedCams.Remove(toBeDiss);
+                    connCams.Add(toBeDiss);
+                }
             }
 
             if (null != m_CameraListChangedHandler)

@@ -37,7 +37,9 @@ namespace CameraShow
                 BitmapEncoder enc = new BmpBitmapEncoder();
                 enc.Frames.Add(BitmapFrame.Create(writeBmp));
                 enc.Save(outStream);
-                bmp = new System.Drawing.Bitmap(outStream);
+                // GDI+ reads from its stream as long as the bitmap lives, so it gets one that is
+                // not disposed.
+                bmp = new System.Drawing.Bitmap(new System.IO.MemoryStream(outStream.ToArray()));
             }
             return bmp;
         }

@@ -116,13 +116,13 @@ namespace CameraShow
                     green = (255 * (width - x)) / width;
                     blue = 0;
 
-                    // Packs the channels as green, red, blue, alpha from the high byte down into
-                    // one 32-bit value per pixel.
+                    // Packs the channels as alpha, red, green, blue from the high byte down into
+                    // one 32-bit value per pixel; in memory that is Bgr32's blue, green, red order.
                     pixels[index] = (uint)(
-                        (green << 24) +
+                        (alpha << 24) +
                         (red << 16) +
-                        (blue << 8) +
-                        alpha);
+                        (green << 8) +
+                        blue);
                 }
             }
 
@@ -157,6 +157,9 @@ namespace CameraShow
 
             listViewCams.ItemsSource = viewCams;
             listConnectedCams.ItemsSource = connCams;
+            // Cameras attached before the start are listed now; later ones come with plug events.
+            cfMain.updateCameras();
+            updateConnectedCams();
         }
 
         private delegate void UpdateCamList(List<wCamera> cams);

@@ -135,10 +135,16 @@ namespace CameraShow
         {
             this.frameCounter = 0;
             int width = (int)fr.Width, height = (int)fr.Height;
-            // Frames with zero width are skipped and not requeued.
-            if (width == 0) return;
+            // Frames with zero width are skipped and requeued.
+            if (width == 0)
+            {
+                m_camm.QueueFrame(fr);
+                return;
+            }
 
             BitmapPalette pal = BitmapPalettes.WebPalette;
+            // The UI write reads a copy, since the frame goes back to the camera below.
+            byte[] buffer = (byte[])fr.Buffer.Clone();
             Application.Current.Dispatcher.BeginInvoke(
                 new Action(
                     delegate()
@@ -153,7 +159,7 @@ namespace CameraShow
 
                             var rect = new System.Windows.Int32Rect(0, 0, width, height);
                             // Stride equals width since Gray8 uses one byte per pixel.
-                            this.cameraImage.WritePixels(rect, fr.Buffer, width, 0);
+                            this.cameraImage.WritePixels(rect, buffer, width, 0);
 
                         }
                         catch(Exception e)
@@ -170,8 +176,7 @@ namespace CameraShow
                 PropertyChanged(this, new PropertyChangedEventArgs("imgCam"));
             }
 
-            // Returns the buffer to the camera; this may run before the queued UI write has read
-            // fr.Buffer.
+            // Returns the buffer to the camera; the queued UI write reads its own copy.
             m_camm.QueueFrame(fr);
             return;
         }
