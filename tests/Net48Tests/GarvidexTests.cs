@@ -161,6 +161,13 @@ namespace Net48Tests
             }
             camera.StopContinuousImageAcquisition();
             Assert.Equal(-102, Assert.Throws<VimbaException>(() => camera.StopContinuousImageAcquisition()).ReturnCode);
+
+            // a start refused by a camera that already acquires leaves the next start free
+            camera.Features["AcquisitionStart"].RunCommand();
+            Assert.Equal(-102, Assert.Throws<VimbaException>(() => camera.StartContinuousImageAcquisition(2)).ReturnCode);
+            camera.Features["AcquisitionStop"].RunCommand();
+            camera.StartContinuousImageAcquisition(2);
+            camera.StopContinuousImageAcquisition();
             camera.Close();
         }
 
