@@ -141,7 +141,7 @@ internal unsafe partial class CGXFactory : IGXFactory, IDisposable
         List<IGXDeviceInfo> listDeviceHaveGCNULL = new List<IGXDeviceInfo>();
         //清空IP列表，保存当前列表
         __GCHashtableClear(m_HashtableDeviceInfoList);
-        listDeviceHaveGCNULL.AddRange(__CreateKnownDeviceList(Module1.rkx(), nTimeOut));
+        listDeviceHaveGCNULL.AddRange(__CreateKnownDeviceList(Module1.GetLibraryHandle(), nTimeOut));
         IGXDeviceInfo objIGXDeviceInfo = null;
         foreach (IGXDeviceInfo objTempIGXDeviceInfo in listDeviceHaveGCNULL)
         {

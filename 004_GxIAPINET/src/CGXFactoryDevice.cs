@@ -52,7 +52,7 @@ internal unsafe partial class CGXFactory
         __SetGIGEUpdateMode(GIGE_UPDATE_MODE.LIST_ALL);
         try
         {
-            foreach (IGXDeviceInfo objIGXDeviceInfo in __CreateKnownDeviceList(Module1.rkx(), nTimeout))
+            foreach (IGXDeviceInfo objIGXDeviceInfo in __CreateKnownDeviceList(Module1.GetLibraryHandle(), nTimeout))
             {
                 if (!__IsGevDeviceMAC(listDeviceInfo, objIGXDeviceInfo))
                 {
@@ -90,7 +90,7 @@ internal unsafe partial class CGXFactory
     {
         using (marshal_context objContext = new marshal_context())
         {
-            CheckStatus(Module1.GXGigEIpConfiguration(Module1.rkx(), objContext.marshal_as(strDeviceMacAddress), (Int32)emIpConfigMode,
+            CheckStatus(Module1.GXGigEIpConfiguration(Module1.GetLibraryHandle(), objContext.marshal_as(strDeviceMacAddress), (Int32)emIpConfigMode,
                 objContext.marshal_as(strIpAddress), objContext.marshal_as(strSubnetMask), objContext.marshal_as(strDefaultGateway), objContext.marshal_as(strUserID)));
         }
     }
@@ -99,7 +99,7 @@ internal unsafe partial class CGXFactory
     {
         using (marshal_context objContext = new marshal_context())
         {
-            CheckStatus(Module1.GXGigEForceIp(Module1.rkx(), objContext.marshal_as(strDeviceMacAddress),
+            CheckStatus(Module1.GXGigEForceIp(Module1.GetLibraryHandle(), objContext.marshal_as(strDeviceMacAddress),
                 objContext.marshal_as(strIpAddress), objContext.marshal_as(strSubnetMask), objContext.marshal_as(strDefaultGateway)));
         }
     }
@@ -108,7 +108,7 @@ internal unsafe partial class CGXFactory
     {
         using (marshal_context objContext = new marshal_context())
         {
-            CheckStatus(Module1.GXGigEResetDevice(Module1.rkx(), objContext.marshal_as(strDeviceMacAddress), (Int32)ui32FeatureInfo));
+            CheckStatus(Module1.GXGigEResetDevice(Module1.GetLibraryHandle(), objContext.marshal_as(strDeviceMacAddress), (Int32)ui32FeatureInfo));
         }
     }
 

@@ -45,23 +45,23 @@ internal static unsafe class Module1
     [ThreadStatic] private static string ts_strLastError;
     [ThreadStatic] private static IntPtr ts_pText;
 
-    public static void* rkx()
+    public static void* GetLibraryHandle()
     {
         return (void*)ms_hLibrary;
     }
 
-    public static void lqq(DEV_INFO* pTarget, DEV_INFO* pSource)
+    public static void CopyDeviceInfo(DEV_INFO* pTarget, DEV_INFO* pSource)
     {
         *(IntPtr*)pTarget = NewHandle(GCHandle.FromIntPtr(*(IntPtr*)pSource).Target);
     }
 
-    public static void lub(DEV_INFO* pInfo)
+    public static void ReleaseDeviceInfo(DEV_INFO* pInfo)
     {
         GCHandle.FromIntPtr(*(IntPtr*)pInfo).Free();
         *(IntPtr*)pInfo = IntPtr.Zero;
     }
 
-    public static void lkd(std.NativeSyncObject* pObject, bool bManualReset, ulong nInitialState)
+    public static void InitializeSyncObject(std.NativeSyncObject* pObject, bool bManualReset, ulong nInitialState)
     {
         *(IntPtr*)pObject = NewHandle(new EventWaitHandle(nInitialState != 0, bManualReset ? EventResetMode.ManualReset : EventResetMode.AutoReset));
     }

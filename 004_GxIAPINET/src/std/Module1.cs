@@ -16,12 +16,12 @@ internal struct DEV_INFO
     {
         // Copies through the native routine so any owned contents are duplicated correctly. A
         // plain struct assignment would not do this.
-        Module1.lqq(pTarget, pSource);
+        Module1.CopyDeviceInfo(pTarget, pSource);
     }
 
     public static unsafe void Release(DEV_INFO* pInfo)
     {
-        Module1.lub(pInfo);
+        Module1.ReleaseDeviceInfo(pInfo);
     }
 }
 
@@ -37,7 +37,7 @@ namespace std
 
         public static unsafe void Initialize(NativeSyncObject* pObject)
         {
-            Module1.lkd(pObject, true, 0ul);
+            Module1.InitializeSyncObject(pObject, true, 0ul);
         }
     }
 }
