@@ -24,7 +24,7 @@ internal class CCLRDeviceOfflineHandle : GxIAPINET.GX_DEVICE_OFFLINE_CALLBACK_HA
 		m_delDeviceNotify.Invoke(m_obj);
 	}
 
-	protected virtual void Dispose(bool _M_MANAGED)
+	protected virtual void Dispose(bool disposing)
 	{
 	}
 
@@ -78,9 +78,9 @@ internal class CCLRDeviceOfflineEvent : IDisposable
 		((IDisposable)hCallback).Dispose();
 	}
 
-	protected virtual void Dispose(bool _M_MANAGED)
+	protected virtual void Dispose(bool disposing)
 	{
-		if (_M_MANAGED)
+		if (disposing)
 		{
 			lock (m_objCallbackLock)
 			{
@@ -168,10 +168,10 @@ internal class CCLRDeviceOfflineEvent : IDisposable
 		int iId = -1;
 		// Copied to a local so that a concurrent Stop nulling the field cannot cause a null
 		// dereference after the check. A result of -1 means there is no thread.
-		Thread m_obj = m_objDeviceOfflineEventThread;
-		if (null != m_obj)
+		Thread objThread = m_objDeviceOfflineEventThread;
+		if (null != objThread)
 		{
-			iId = m_obj.ManagedThreadId;
+			iId = objThread.ManagedThreadId;
 		}
 		return iId;
 	}
@@ -186,7 +186,7 @@ internal partial class CGXDevice : GxIAPINET.IGXDevice, IDisposable
 	private GxIAPINET.IGXFeatureControl m_objCGXFeatureControl;
 	private GxIAPINET.IGXFeatureControl m_objRemoteCGXFeatureControl;
 
-	protected virtual void Dispose(bool _M_MANAGED)
+	protected virtual void Dispose(bool disposing)
 	{
 		ReleaseDeviceResources();
 	}

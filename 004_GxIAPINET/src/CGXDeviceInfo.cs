@@ -27,7 +27,7 @@ internal class CGXDeviceInfo : GxIAPINET.IGXDeviceInfo, IDisposable
 	/// <summary>
 	/// Nothing to release, since the object holds only strings and enum values.
 	/// </summary>
-	protected virtual void Dispose(bool _M_MANAGED)
+	protected virtual void Dispose(bool disposing)
 	{
 	}
 

@@ -142,10 +142,8 @@ internal unsafe partial class CGXFactory : IGXFactory, IDisposable
         //清空IP列表，保存当前列表
         __GCHashtableClear(m_HashtableDeviceInfoList);
         listDeviceHaveGCNULL.AddRange(__CreateKnownDeviceList(Module1.GetLibraryHandle(), nTimeOut));
-        IGXDeviceInfo objIGXDeviceInfo = null;
-        foreach (IGXDeviceInfo objTempIGXDeviceInfo in listDeviceHaveGCNULL)
+        foreach (IGXDeviceInfo objIGXDeviceInfo in listDeviceHaveGCNULL)
         {
-            objIGXDeviceInfo = objTempIGXDeviceInfo;
             // Results are appended to the caller's list, which is not cleared first. Calling twice
             // with the same list doubles its entries.
             listDeviceInfo.Add(objIGXDeviceInfo);

@@ -102,7 +102,7 @@ namespace msclr.interop
 
 		private unsafe void FreeBuffer()
 		{
-			Module1.DeleteNativeArray((void*)_ptr);
+			Module1.DeleteNativeArray(_ptr);
 		}
 
 		protected virtual void Dispose(bool bDisposing)
