@@ -34,7 +34,7 @@ internal static unsafe class NativeMethods
     private const int DiscoveryDelay = 100;
     private const int FramePeriod = 10;
     private const uint WAIT_OBJECT_0 = 0;
-    private const uint WAIT_TIMEOUT = 258;
+    public const uint WAIT_TIMEOUT = 258;
     private const uint INFINITE = 0xFFFFFFFF;
 
     private const int PayloadSize = 0;

@@ -35,7 +35,7 @@ namespace GARVIDEX
                 // Pairs with Close, which releases the features that Open creates. A nonzero
                 // native status throws a VimbaException carrying that code.
                 int nError;
-                nError = (int)NativeMethods.AncillaryDataOpen(m_tInternalCppClass.GetNative());
+                nError = NativeMethods.AncillaryDataOpen(m_tInternalCppClass.GetNative());
                 if (0 != nError)
                 {
                     throw new GARVIDEX.VmbAPINET.VimbaException(nError, "AncillaryData.Open failed.");

@@ -196,7 +196,7 @@ namespace GARVIDEX
             {
                 // A native status of 0 means success. Any other status is thrown as a
                 // VimbaException carrying that code, and the wrappers below follow the same rule.
-                int nError = (int)NativeMethods.CameraRevokeAllFrames(m_tInternalCppClass.GetNative());
+                int nError = NativeMethods.CameraRevokeAllFrames(m_tInternalCppClass.GetNative());
                 if (0 != nError)
                 {
                     throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.RevokeAll failed.");
@@ -205,7 +205,7 @@ namespace GARVIDEX
 
             public void FlushQueue()
             {
-                int nError = (int)NativeMethods.CameraFlushQueue(m_tInternalCppClass.GetNative());
+                int nError = NativeMethods.CameraFlushQueue(m_tInternalCppClass.GetNative());
                 if (0 != nError)
                 {
                     throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.Flush failed.");
@@ -214,7 +214,7 @@ namespace GARVIDEX
 
             public void StartCapture()
             {
-                int nError = (int)NativeMethods.CameraStartCapture(m_tInternalCppClass.GetNative());
+                int nError = NativeMethods.CameraStartCapture(m_tInternalCppClass.GetNative());
                 if (0 != nError)
                 {
                     throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.StartCapture failed.");
@@ -223,7 +223,7 @@ namespace GARVIDEX
 
             public void EndCapture()
             {
-                int nError = (int)NativeMethods.CameraEndCapture(m_tInternalCppClass.GetNative());
+                int nError = NativeMethods.CameraEndCapture(m_tInternalCppClass.GetNative());
                 if (0 != nError)
                 {
                     throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.EndCapture failed.");
@@ -265,7 +265,7 @@ namespace GARVIDEX
                 int nError;
                 try
                 {
-                    nError = (int)NativeMethods.CameraStartCapture(m_tInternalCppClass.GetNative());
+                    nError = NativeMethods.CameraStartCapture(m_tInternalCppClass.GetNative());
                     if (0 != nError)
                     {
                         throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.StartCapture failed.");
@@ -286,19 +286,19 @@ namespace GARVIDEX
                 // AcquisitionStop
                 acquisitionStop.RunCommand();
                 // Capture End
-                nError = (int)NativeMethods.CameraEndCapture(m_tInternalCppClass.GetNative());
+                nError = NativeMethods.CameraEndCapture(m_tInternalCppClass.GetNative());
                 if (0 != nError)
                 {
                     throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.EndCapture failed.");
                 }
                 // Flush Queue
-                nError = (int)NativeMethods.CameraFlushQueue(m_tInternalCppClass.GetNative());
+                nError = NativeMethods.CameraFlushQueue(m_tInternalCppClass.GetNative());
                 if (0 != nError)
                 {
                     throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.Flush failed.");
                 }
                 // Revoke Frames
-                nError = (int)NativeMethods.CameraRevokeAllFrames(m_tInternalCppClass.GetNative());
+                nError = NativeMethods.CameraRevokeAllFrames(m_tInternalCppClass.GetNative());
                 if (0 != nError)
                 {
                     throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.RevokeAll failed.");
@@ -306,7 +306,7 @@ namespace GARVIDEX
 
                 // 258 is the timed-out result of WaitForSingleObject. Any other nonzero result is
                 // a failed wait.
-                if (retVal == 258)
+                if (retVal == NativeMethods.WAIT_TIMEOUT)
                 {
                     throw new System.TimeoutException();
                 }
@@ -404,19 +404,19 @@ namespace GARVIDEX
                     // AcquisitionStop
                     acquisitionStop.RunCommand();
                     // Capture End
-                    nError = (int)NativeMethods.CameraEndCapture(m_tInternalCppClass.GetNative());
+                    nError = NativeMethods.CameraEndCapture(m_tInternalCppClass.GetNative());
                     if (0 != nError)
                     {
                         throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.EndCapture failed.");
                     }
                     // Flush Queue
-                    nError = (int)NativeMethods.CameraFlushQueue(m_tInternalCppClass.GetNative());
+                    nError = NativeMethods.CameraFlushQueue(m_tInternalCppClass.GetNative());
                     if (0 != nError)
                     {
                         throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.Flush failed.");
                     }
                     // Revoke Frames
-                    nError = (int)NativeMethods.CameraRevokeAllFrames(m_tInternalCppClass.GetNative());
+                    nError = NativeMethods.CameraRevokeAllFrames(m_tInternalCppClass.GetNative());
                     if (0 != nError)
                     {
                         throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.RevokeAll failed.");
@@ -459,7 +459,7 @@ namespace GARVIDEX
                     int nError;
                     try
                     {
-                        nError = (int)NativeMethods.CameraStartCapture(m_tInternalCppClass.GetNative());
+                        nError = NativeMethods.CameraStartCapture(m_tInternalCppClass.GetNative());
                         if (0 != nError)
                         {
                             throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.StartCapture failed.");
@@ -499,26 +499,26 @@ namespace GARVIDEX
                     // AcquisitionStop
                     acquisitionStop.RunCommand();
                     // Capture End
-                    nError = (int)NativeMethods.CameraEndCapture(m_tInternalCppClass.GetNative());
+                    nError = NativeMethods.CameraEndCapture(m_tInternalCppClass.GetNative());
                     if (0 != nError)
                     {
                         throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.EndCapture failed.");
                     }
                     // Flush Queue
-                    nError = (int)NativeMethods.CameraFlushQueue(m_tInternalCppClass.GetNative());
+                    nError = NativeMethods.CameraFlushQueue(m_tInternalCppClass.GetNative());
                     if (0 != nError)
                     {
                         throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.Flush failed.");
                     }
                     // Revoke Frames
-                    nError = (int)NativeMethods.CameraRevokeAllFrames(m_tInternalCppClass.GetNative());
+                    nError = NativeMethods.CameraRevokeAllFrames(m_tInternalCppClass.GetNative());
                     if (0 != nError)
                     {
                         throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.RevokeAll failed.");
                     }
                     // As in AcquireSingleImage, the wait result is checked only after all cleanup
                     // has run.
-                    if (retVal == 258)
+                    if (retVal == NativeMethods.WAIT_TIMEOUT)
                     {
                         throw new System.TimeoutException("Timed out waiting for frame #" + i2 + "(zero-based)");
                     }
@@ -564,7 +564,7 @@ namespace GARVIDEX
                         //capture Start
                         try
                         {
-                            int nError = (int)NativeMethods.CameraStartCapture(m_tInternalCppClass.GetNative());
+                            int nError = NativeMethods.CameraStartCapture(m_tInternalCppClass.GetNative());
                             if (0 != nError)
                             {
                                 throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Camera.StartCapture failed.");
@@ -592,7 +592,7 @@ namespace GARVIDEX
                 }
                 else
                 {
-                    int nError = -102; //Acquisition already started
+                    int nError = NativeMethods.VmbErrorAcquisitionState; //Acquisition already started
                     throw new GARVIDEX.VmbAPINET.VimbaException(nError, "acquisition already started.");
                 }
             }
@@ -622,7 +622,7 @@ namespace GARVIDEX
                     else
                     {
                         // -102 is used both for "already started" and for "already stopped".
-                        int nError = -102; //Acquisition already stopped
+                        int nError = NativeMethods.VmbErrorAcquisitionState; //Acquisition already stopped
                         throw new GARVIDEX.VmbAPINET.VimbaException(nError, "acquisition already stopped.");
                     }
                 }

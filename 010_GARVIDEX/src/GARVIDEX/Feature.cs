@@ -86,7 +86,7 @@ namespace GARVIDEX
                 set
                 {
                     int nError;
-                    nError = (int)NativeMethods.FeatureSetBoolValue(m_tInternalCppClass.GetNative(), value);
+                    nError = NativeMethods.FeatureSetBoolValue(m_tInternalCppClass.GetNative(), value);
                     if (0 != nError)
                     {
                         throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Feature.SetValue failed.");
@@ -101,7 +101,7 @@ namespace GARVIDEX
                 // The acquire methods use this for AcquisitionStart and AcquisitionStop. If it
                 // throws, their remaining end, flush and revoke steps do not run.
                 int nError;
-                nError = (int)NativeMethods.FeatureRunCommand(m_tInternalCppClass.GetNative());
+                nError = NativeMethods.FeatureRunCommand(m_tInternalCppClass.GetNative());
                 if (0 != nError)
                 {
                     throw new GARVIDEX.VmbAPINET.VimbaException(nError, "Feature.RunCommand failed.");
