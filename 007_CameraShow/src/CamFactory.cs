@@ -28,7 +28,7 @@ namespace CameraShow
 
             // Stays true only if attaching the handler throws, so the finally shuts Vimba down on
             // a failed setup.
-            bool keepVimbaOn = true;
+            bool setupFailed = true;
 
             try
             {
@@ -37,11 +37,11 @@ namespace CameraShow
                     loadSys.OnCameraListChanged += new Vimba.OnCameraListChangeHandler(OnCameraListChange);
                     m_CameraListChangedHandler = cameraListChangedHandler;
                 }
-                keepVimbaOn = false;
+                setupFailed = false;
             }
             finally
             {
-                if (keepVimbaOn == true)
+                if (setupFailed == true)
                 {
                     ReleaseVimba();
                 }

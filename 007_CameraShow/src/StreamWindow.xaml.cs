@@ -132,13 +132,13 @@ namespace CameraShow
                 new Int32Rect(0, 0, width, height),
                 pixels, width * 4, 0);
 
-            CamTab t2 = new CamTab();
-            t2.Name = "haha";
-            t2.imgCam = tempWrBitmap;
+            CamTab camTab = new CamTab();
+            camTab.Name = "haha";
+            camTab.imgCam = tempWrBitmap;
 
 
             // content
-            tab.Content = t2;
+            tab.Content = camTab;
 
             this._tabItems.Add(tab);
             return tab;
@@ -175,17 +175,15 @@ namespace CameraShow
             viewCams.Clear();
 
             List<wCamera> tVCams = cfMain.getViewedList();
-            foreach (wCamera strCam in tVCams)
+            foreach (wCamera cam in tVCams)
             {
-                wCamera temp1 = strCam;
-                viewCams.Add(temp1);
+                viewCams.Add(cam);
             }
 
             tVCams = cfMain.getConnectedList();
-            foreach (wCamera strCam in tVCams)
+            foreach (wCamera cam in tVCams)
             {
-                wCamera temp1 = strCam;
-                connCams.Add(temp1);
+                connCams.Add(cam);
             }
         }
 
@@ -220,14 +218,14 @@ namespace CameraShow
         /// </summary>
         private void ConCamsAdd(object sender, RoutedEventArgs e)
         {
-            wCamera sender1 = (sender as Button).DataContext as wCamera;
-            cfMain.connect(ref sender1);
+            wCamera camera = (sender as Button).DataContext as wCamera;
+            cfMain.connect(ref camera);
 
             TabItem itemTab = new TabItem();
-            itemTab.Header = sender1.Id;
+            itemTab.Header = camera.Id;
             itemTab.Name = "tab";
             itemTab.ContentTemplate = this.ViewTabs.FindResource("TabContentPicture") as DataTemplate;
-            itemTab.Content = sender1;
+            itemTab.Content = camera;
 
             this._tabItems.Add(itemTab);
             ViewTabs.DataContext = _tabItems;
@@ -238,14 +236,14 @@ namespace CameraShow
 
         private void viewListDisconnect(object sender, RoutedEventArgs e)
         {
-            wCamera temp = (sender as Button).DataContext as wCamera;
+            wCamera camera = (sender as Button).DataContext as wCamera;
             // The camera's tab is the one whose content is the camera, wherever Test tabs stand.
-            int idkConnectedCam = _tabItems.IndexOf(_tabItems.First(t => t.Content == temp));
+            int idxConnectedCam = _tabItems.IndexOf(_tabItems.First(t => t.Content == camera));
             // Clears the tab's DataContext before removal so its image binding detaches from the
             // camera.
-            _tabItems.ElementAt<TabItem>(idkConnectedCam).DataContext = null;
-            _tabItems.RemoveAt(idkConnectedCam);
-            cfMain.disconnect(ref temp);
+            _tabItems.ElementAt<TabItem>(idxConnectedCam).DataContext = null;
+            _tabItems.RemoveAt(idxConnectedCam);
+            cfMain.disconnect(ref camera);
         }
 
         private void Testing(object sender, RoutedEventArgs e)

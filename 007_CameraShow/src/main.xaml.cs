@@ -95,7 +95,7 @@ namespace CameraShow
         /// <summary>
         /// Creates a Vimba instance without Startup and discards it.
         /// </summary>
-        private static void testaadfasdf()
+        private static void testVimba()
         {
 
             Vimba vimba = new Vimba();
@@ -119,10 +119,7 @@ namespace CameraShow
         /// </summary>
         private void camEvent()
         {
-            CamFactory mmCam = new CamFactory(null); 
-            
-
-            GARVIDEX.VmbAPINET.Frame mFrame = null;
+            new CamFactory(null);
         }
     }
 

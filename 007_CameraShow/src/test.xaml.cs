@@ -46,7 +46,7 @@ namespace CameraShow
             items.Add(new User() { Name = "Jane Doe", Age = 39 });
             items.Add(new User() { Name = "Sammy Doe", Age = 13 });
 
-            this.Viewewewew.ItemsSource = items;
+            this.listUsers.ItemsSource = items;
 
 
 
@@ -57,10 +57,9 @@ namespace CameraShow
         /// </summary>
         private void listButtonClick(object sender, RoutedEventArgs e)
         {
-            Button temp = (sender as Button);
-            User temp2 = temp.DataContext as User;
+            User user = (sender as Button).DataContext as User;
 
-            MessageBox.Show(temp2.Name + " " +temp2.Age);
+            MessageBox.Show(user.Name + " " +user.Age);
         }
     }
 }
