@@ -30,18 +30,18 @@ namespace DriverManager
         }
 
         /// <inheritdoc/>
-        public override string DisplayName => "Lumenera";
+        public override string DisplayName => DISPLAYNAME;
 
         /// <inheritdoc/>
         public override string BaseText => BASETEXT;
 
         /// <inheritdoc/>
-        public override PlatformBitness SupportedPlatformBitness => PlatformBitness.x86x64;
+        public override PlatformBitness SupportedPlatformBitness => BITNESS;
 
         /// <inheritdoc/>
         public override string InstallationEntry => LUMENERA_SETUP_EXE;
 
         /// <inheritdoc/>
-        public override string RelativePath => "Lumenera";
+        public override string RelativePath => RELATIVE_PATH;
     }
 }

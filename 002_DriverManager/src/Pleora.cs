@@ -33,13 +33,13 @@ namespace DriverManager
         }
 
         /// <inheritdoc/>
-        public override string DisplayName => "Pleora";
+        public override string DisplayName => DISPLAYNAME;
 
         /// <inheritdoc/>
         public override string BaseText => BASETEXT;
 
         /// <inheritdoc/>
-        public override PlatformBitness SupportedPlatformBitness => PlatformBitness.x86x64;
+        public override PlatformBitness SupportedPlatformBitness => BITNESS;
 
         /// <inheritdoc/>
         public override bool RestartConsoleService { get; } = true;
@@ -51,6 +51,6 @@ namespace DriverManager
         public override string InstallationEntry => PLEORA_SETUP_EXE;
 
         /// <inheritdoc/>
-        public override string RelativePath => "Pleora";
+        public override string RelativePath => RELATIVE_PATH;
     }
 }
