@@ -12,8 +12,7 @@ namespace BG.Setup
     {
         protected override SerializationTypeIdentifier CleanType(SerializationTypeIdentifier serializationTypeIdentifier)
         {
-            var returnValue = base.CleanType(serializationTypeIdentifier);
-            return returnValue;
+            return base.CleanType(serializationTypeIdentifier);
 
         }
     }
