@@ -106,15 +106,15 @@ namespace GARVIDEX
             }
 
             /// <summary>Method for raising InternalOnFrameReceived.</summary>
-            /// <param name="value0">The received frame.</param>
-            protected void raise_InternalOnFrameReceived(Frame value0)
+            /// <param name="frame">The received frame.</param>
+            protected void raise_InternalOnFrameReceived(Frame frame)
             {
                 // The handler is copied to a local first. A handler removed on another thread
                 // between the check and the call then cannot cause a NullReferenceException.
                 OnFrameReceivedHandler tempHandler = _onFrameReceivedHandler;
                 if (tempHandler != null)
                 {
-                    tempHandler(value0);
+                    tempHandler(frame);
                 }
             }
 

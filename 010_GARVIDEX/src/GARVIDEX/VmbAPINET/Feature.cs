@@ -57,15 +57,15 @@ namespace GARVIDEX
             }
 
             /// <summary>Method for raising OnFeatureChanged.</summary>
-            /// <param name = "value0"> The changed feature.</param>
-            protected void raise_InternalOnFeatureChanged(Feature value0)
+            /// <param name = "feature"> The changed feature.</param>
+            protected void raise_InternalOnFeatureChanged(Feature feature)
             {
                 // The local copy guards against a handler being removed between the null check and
                 // the call.
                 OnFeatureChangeHandler _event = _onFeatureChangeHandler;
                 if (_event != null)
                 {
-                    _event(value0);
+                    _event(feature);
                 }
             }
 
